@@ -78,6 +78,10 @@ namespace NETCommOCX {
                 System.Threading.Monitor.Exit(this);
             }
         }
+        event __NETComm_OnCommEventHandler __NETComm_Event.OnComm {
+            add { this.add_OnComm(value); }
+            remove { this.remove_OnComm(value); }
+        }
         public __NETComm_EventProvider(object pObject) {
             this.m_ConnectionPointContainer = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(pObject));
         }

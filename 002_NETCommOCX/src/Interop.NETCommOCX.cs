@@ -43,6 +43,16 @@ namespace NETCommOCX {
         [DispId(1745027080)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void set_Settings([MarshalAs(UnmanagedType.BStr)] [In] [Out()] ref string p0);
+        
+        // [Event] OnComm ()
+        public virtual extern event __NETComm_OnCommEventHandler OnComm;
+    }
+    
+    // Interface NETCommOCX.NETComm
+    [ComImport()]
+    [Guid("75DC9C13-9279-4302-B4CF-9AECABB17300")]
+    [CoClass(typeof(NETCommClass))]
+    public interface NETComm : _NETComm, __NETComm_Event {
     }
     
     // Interface NETCommOCX._NETComm
@@ -92,6 +102,16 @@ namespace NETCommOCX {
         [DispId(1)]
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         void OnComm();
+    }
+    
+    // Event interface NETCommOCX.__NETComm_Event
+    [ComVisible(false)]
+    [ComEventInterface(typeof(__NETComm), typeof(__NETComm_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    public interface __NETComm_Event {
+        
+        // [Event] OnComm ()
+        event __NETComm_OnCommEventHandler OnComm;
     }
     
     // Event interface Helper NETCommOCX.__NETComm_SinkHelper

@@ -1,7 +1,104 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace CryptoLightLib
 {
+    // Interface CryptoLightLib._ICryptoLightEvents
+    [ComImport()]
+    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
+    [Guid("0E1D7858-F8AE-4E1A-AC94-5E93FF470C85")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _ICryptoLightEvents {
+        
+        // [Event] Error (long, BSTR)
+        [DispId(1)]
+        void Error(int Number, [MarshalAs(UnmanagedType.BStr)] string Description);
+        
+        // [Event] ProcessingStarted ()
+        [DispId(2)]
+        void ProcessingStarted();
+        
+        // [Event] ProcessingEnded ()
+        [DispId(3)]
+        void ProcessingEnded();
+        
+        // [Event] ProcessingStatus (long)
+        [DispId(4)]
+        void ProcessingStatus(int Percent);
+    }
+    
+    // Delegate declarations
+    [ComVisible(false)]
+    public delegate void _ICryptoLightEvents_ErrorEventHandler(int Number, string Description);
+    
+    [ComVisible(false)]
+    public delegate void _ICryptoLightEvents_ProcessingStartedEventHandler();
+    
+    [ComVisible(false)]
+    public delegate void _ICryptoLightEvents_ProcessingEndedEventHandler();
+    
+    [ComVisible(false)]
+    public delegate void _ICryptoLightEvents_ProcessingStatusEventHandler(int Percent);
+    
+    // Event interface CryptoLightLib._ICryptoLightEvents_Event
+    [ComVisible(false)]
+    [ComEventInterface(typeof(_ICryptoLightEvents), typeof(_ICryptoLightEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    public interface _ICryptoLightEvents_Event {
+        event _ICryptoLightEvents_ErrorEventHandler Error;
+        event _ICryptoLightEvents_ProcessingStartedEventHandler ProcessingStarted;
+        event _ICryptoLightEvents_ProcessingEndedEventHandler ProcessingEnded;
+        event _ICryptoLightEvents_ProcessingStatusEventHandler ProcessingStatus;
+    }
+    
+    // Event interface Helper CryptoLightLib._ICryptoLightEvents_SinkHelper
+    [ClassInterface(ClassInterfaceType.None)]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    public sealed class _ICryptoLightEvents_SinkHelper : _ICryptoLightEvents {
+        
+        public _ICryptoLightEvents_ErrorEventHandler m_ErrorDelegate;
+        
+        public _ICryptoLightEvents_ProcessingStartedEventHandler m_ProcessingStartedDelegate;
+        
+        public _ICryptoLightEvents_ProcessingEndedEventHandler m_ProcessingEndedDelegate;
+        
+        public _ICryptoLightEvents_ProcessingStatusEventHandler m_ProcessingStatusDelegate;
+        
+        public int m_dwCookie;
+        
+        internal _ICryptoLightEvents_SinkHelper() {
+            m_dwCookie = 0;
+            m_ErrorDelegate = null;
+            m_ProcessingStartedDelegate = null;
+            m_ProcessingEndedDelegate = null;
+            m_ProcessingStatusDelegate = null;
+        }
+        
+        public void Error(int Number, string Description) {
+            if ((m_ErrorDelegate != null)) {
+                m_ErrorDelegate(Number, Description);
+            }
+        }
+        
+        public void ProcessingStarted() {
+            if ((m_ProcessingStartedDelegate != null)) {
+                m_ProcessingStartedDelegate();
+            }
+        }
+        
+        public void ProcessingEnded() {
+            if ((m_ProcessingEndedDelegate != null)) {
+                m_ProcessingEndedDelegate();
+            }
+        }
+        
+        public void ProcessingStatus(int Percent) {
+            if ((m_ProcessingStatusDelegate != null)) {
+                m_ProcessingStatusDelegate(Percent);
+            }
+        }
+    }
+    
 
 
 
@@ -294,6 +391,30 @@ namespace CryptoLightLib
             }
         }
 
+        event _ICryptoLightEvents_ErrorEventHandler _ICryptoLightEvents_Event.Error
+        {
+            add { add_Error(value); }
+            remove { remove_Error(value); }
+        }
+
+        event _ICryptoLightEvents_ProcessingStartedEventHandler _ICryptoLightEvents_Event.ProcessingStarted
+        {
+            add { add_ProcessingStarted(value); }
+            remove { remove_ProcessingStarted(value); }
+        }
+
+        event _ICryptoLightEvents_ProcessingEndedEventHandler _ICryptoLightEvents_Event.ProcessingEnded
+        {
+            add { add_ProcessingEnded(value); }
+            remove { remove_ProcessingEnded(value); }
+        }
+
+        event _ICryptoLightEvents_ProcessingStatusEventHandler _ICryptoLightEvents_Event.ProcessingStatus
+        {
+            add { add_ProcessingStatus(value); }
+            remove { remove_ProcessingStatus(value); }
+        }
+
         /// <summary>
         /// Makes no connection here. The cast throws InvalidCastException if the source does not
         /// implement IConnectionPointContainer.
@@ -308,7 +429,7 @@ namespace CryptoLightLib
         #region IDisposable Members
         public void Dispose()
         {
-            this.Finalize();
+            typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
             GC.SuppressFinalize(this);
         }
         #endregion
