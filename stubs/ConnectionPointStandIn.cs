@@ -18,6 +18,13 @@ namespace Stubs
         /// <summary>The advised sinks, copied so that a sink may be unadvised while they are called.</summary>
         public List<TSink> Sinks => new List<TSink>(sinks.Values);
 
+        /// <summary>Calls the event on every advised sink, as the COM object does when it raises it.</summary>
+        protected void Raise(Action<TSink> callEvent)
+        {
+            foreach (TSink sink in Sinks)
+                callEvent(sink);
+        }
+
         public void FindConnectionPoint(ref Guid riid, out IConnectionPoint ppCP)
         {
             if (riid != typeof(TSink).GUID)

@@ -6,28 +6,12 @@ namespace Stubs
 {
     public class CryptoLightStandIn : ConnectionPointStandIn<_ICryptoLightEvents>
     {
-        public void RaiseError(int number, string description)
-        {
-            foreach (_ICryptoLightEvents sink in Sinks)
-                sink.Error(number, description);
-        }
+        public void RaiseError(int number, string description) => Raise(sink => sink.Error(number, description));
 
-        public void RaiseProcessingStarted()
-        {
-            foreach (_ICryptoLightEvents sink in Sinks)
-                sink.ProcessingStarted();
-        }
+        public void RaiseProcessingStarted() => Raise(sink => sink.ProcessingStarted());
 
-        public void RaiseProcessingEnded()
-        {
-            foreach (_ICryptoLightEvents sink in Sinks)
-                sink.ProcessingEnded();
-        }
+        public void RaiseProcessingEnded() => Raise(sink => sink.ProcessingEnded());
 
-        public void RaiseProcessingStatus(int percent)
-        {
-            foreach (_ICryptoLightEvents sink in Sinks)
-                sink.ProcessingStatus(percent);
-        }
+        public void RaiseProcessingStatus(int percent) => Raise(sink => sink.ProcessingStatus(percent));
     }
 }

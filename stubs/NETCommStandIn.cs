@@ -22,10 +22,6 @@ namespace Stubs
 
         public void About() => Console.WriteLine("NETComm stand-in: a serial-port control with no port.");
 
-        public void RaiseOnComm()
-        {
-            foreach (__NETComm sink in Sinks)
-                sink.OnComm();
-        }
+        public void RaiseOnComm() => Raise(sink => sink.OnComm());
     }
 }
