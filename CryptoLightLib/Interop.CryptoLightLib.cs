@@ -122,7 +122,7 @@ namespace CryptoLightLib
         private void Init()
         {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint tempConnectionPoint = null;
-            Guid tempmidEvents = new Guid(new byte[]
+            Guid eventsIid = new Guid(new byte[]
             {
             0x58,
             0x78,
@@ -143,7 +143,7 @@ namespace CryptoLightLib
             });
             // Finds the connection point for the event interface whose IID is built from the bytes
             // above.
-            m_ConnectionPointContainer.FindConnectionPoint(ref tempmidEvents, out tempConnectionPoint);
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventsIid, out tempConnectionPoint);
             m_ConnectionPoint = tempConnectionPoint;
 
             m_aEventSinkHelpers = new System.Collections.ArrayList();

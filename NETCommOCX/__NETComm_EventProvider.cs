@@ -12,8 +12,8 @@ namespace NETCommOCX {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pPoint = null;
             // Identifies the control's event interface; FindConnectionPoint must find a connection
             // point for it, and every sink is advised there.
-            System.Guid tmp = new System.Guid(new byte[] { 212, 27, 80, 230, 7, 221, 186, 71, 152, 148, 228, 132, 10, 237, 104, 242 });
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pPoint);
+            System.Guid eventsIid = new System.Guid(new byte[] { 212, 27, 80, 230, 7, 221, 186, 71, 152, 148, 228, 132, 10, 237, 104, 242 });
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsIid, out pPoint);
             this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pPoint));
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
