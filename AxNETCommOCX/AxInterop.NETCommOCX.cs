@@ -63,9 +63,8 @@ namespace AxNETCommOCX
 
         public virtual void OnComm()
         {
-            System.EventArgs e = new System.EventArgs();
             // Handlers receive the wrapper as sender, not this sink.
-            parent.RaiseOnOnComm(parent, e);
+            parent.RaiseOnOnComm(parent, new System.EventArgs());
         }
     }
 }

@@ -14,7 +14,7 @@ namespace NETCommOCX {
             // point for it, and every sink is advised there.
             System.Guid eventsIid = new System.Guid(new byte[] { 212, 27, 80, 230, 7, 221, 186, 71, 152, 148, 228, 132, 10, 237, 104, 242 });
             this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsIid, out pPoint);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pPoint));
+            this.m_ConnectionPoint = pPoint;
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 

@@ -1,6 +1,5 @@
 // Runs every job of the libraries on the stand-ins in stubs/.
 using System;
-using System.Runtime.InteropServices.ComTypes;
 using AxNETCommOCX;
 using CryptoLightLib;
 using NETCommOCX;
@@ -27,7 +26,7 @@ static class Program
         {
             axNETComm.OnComm += (sender, e) => Console.WriteLine("AxNETComm.OnComm sender: " + sender.GetType().Name);
             var hostedControl = new NETCommStandIn();
-            ((IConnectionPoint)hostedControl).Advise(new AxNETCommEventMulticaster(axNETComm), out _);
+            hostedControl.Advise(new AxNETCommEventMulticaster(axNETComm), out _);
             hostedControl.RaiseOnComm();
         }
 

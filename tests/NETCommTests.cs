@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices.ComTypes;
 using AxNETCommOCX;
 using NETCommOCX;
 using Stubs;
@@ -51,7 +50,7 @@ namespace Tests
             var control = new NETCommStandIn();
             using (var axNETComm = new AxNETComm())
             {
-                ((IConnectionPoint)control).Advise(new AxNETCommEventMulticaster(axNETComm), out _);
+                control.Advise(new AxNETCommEventMulticaster(axNETComm), out _);
                 control.RaiseOnComm();
                 object sender = null;
                 axNETComm.OnComm += (s, e) => sender = s;
