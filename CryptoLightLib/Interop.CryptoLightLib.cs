@@ -98,10 +98,6 @@ namespace CryptoLightLib
             }
         }
     }
-    
-
-
-
 
     internal sealed partial class _ICryptoLightEvents_EventProvider : _ICryptoLightEvents_Event, IDisposable
     {
@@ -109,9 +105,7 @@ namespace CryptoLightLib
         /// The container comes from the constructor; the connection point and the helper list stay
         /// null until the first handler is added, and are null again after the last one is removed.
         /// </summary>
-        private
-
-            System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
+        private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
         private System.Collections.ArrayList m_aEventSinkHelpers;
         private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 

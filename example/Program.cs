@@ -1,4 +1,4 @@
-// Runs every job of the libraries on the stand-ins in stubs/.
+// Runs what each library offers a caller on the stand-ins in stubs/.
 using System;
 using AxNETCommOCX;
 using CryptoLightLib;
